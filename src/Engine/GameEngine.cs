@@ -173,7 +173,7 @@ namespace CPQAlpha.Engine
         {
             // The camera is rebuilt every frame from the player, so it always follows the current
             // position.
-            m_camera = new Camera(m_graphics.Viewport, player);
+            m_camera = new Camera(m_graphics.Viewport, player, 1);
 
             // The far layers are drawn without the camera transform; SuperTexture scrolls them by
             // camera X and its own factor to create parallax.

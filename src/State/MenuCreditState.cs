@@ -67,9 +67,11 @@ namespace CPQAlpha.State
                        false,
                        false,
                        false,
+                       false,
                        
                        
             true,
+                       false,
                        false,
                        
                        
@@ -131,9 +133,8 @@ namespace CPQAlpha.State
             {
                 value = listName[i];
                 
-                // Every line is measured with the name font, even headings, so a heading drawn in
-                // the title font may sit off-centre or overlap if the two fonts differ in size.
-                size = FontManager.MeasureString(EFont.CREDIT_NAME, value);
+                // Each line is measured with the font it is drawn in, headings with the title font.
+                size = FontManager.MeasureString(title[i] ? EFont.CREDIT_TITLE : EFont.CREDIT_NAME, value);
                 // Centres on x = 960, half of a 1920-wide layout; a 300-pixel line starts at 810.
                 pos.X = 960 - size.X / 2;
 

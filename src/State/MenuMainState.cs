@@ -82,6 +82,7 @@ namespace CPQAlpha.State
             else
             {
                 isInSubMenu = false;
+                ResetInputs();
             }
 
         }
