@@ -126,7 +126,7 @@ namespace CPQAlpha.Engine
         public void Update(GameTime gameTime)
         {
             // Check if player has finished the lvl
-            int colliderProperty = colliderManager.checkInteraction(player, m_level); System.Console.WriteLine("DBG " + m_levelIndex + " " + player.Position + " " + player.Dead);
+            int colliderProperty = colliderManager.checkInteraction(player, m_level);
             // A result of 2 brings the ghost back alive: the same level is reloaded with isBegin
             // false and the music fades from death back to alive.
             if (colliderProperty == 2)
