@@ -10,7 +10,6 @@ namespace CPQAlpha.State
     /// </summary>
     class MenuButtons
     {
-        private ContentManager content;
         private SpriteBatch spriteBatch;
         private string text;
         private SpriteFont font;
@@ -20,7 +19,6 @@ namespace CPQAlpha.State
 
         public MenuButtons(ContentManager content, SpriteBatch spriteBatch)
         {
-            this.content = content;
             this.spriteBatch = spriteBatch;
         }
 
