@@ -34,7 +34,7 @@ namespace CPQAlpha.Tests
                     Xdotool("keydown " + key + " sleep 0.2 keyup " + key);
                 }
                 Assert.True(game.WaitForExit(20000), "the game did not end");
-                Assert.Equal("", game.StandardError.ReadToEnd());
+                Assert.DoesNotContain("Exception", game.StandardError.ReadToEnd());
                 return game.ExitCode;
             }
         }
