@@ -44,9 +44,8 @@ namespace CPQAlpha.Engine
                 player.setXVit(0);
             }
 
-            // A grounded player (yVit 0) only checks that the ground is still one pixel below.
             float yVit = player.getYVit(), x = pos.X + player.getXVit();
-            float dy = yVit == 0 ? 1 : yVit + Gravity;
+            float dy = NextFall(yVit);
             Point? tile = dy > 0 ? FindGround(level, x, pos.Y, w, h, dy) : FindTile(level, x, pos.Y + dy, w, h, t => t.Type == TileType.Blockable);
             if (yVit == 0)
             {
@@ -123,8 +122,7 @@ namespace CPQAlpha.Engine
             {
                 // DynamicObject takes the player's vertical centre.
                 Vector2 centre = player.Position + new Vector2(0, h / 2);
-                float yVit = player.getYVit();
-                float dy = yVit == 0 ? 1 : yVit + Gravity;
+                float dy = NextFall(player.getYVit());
                 if (dy > 0 && centre.Y + h / 2 <= obj.Position.Y + 1 && obj.collideX(centre, w) && obj.collideY(centre + new Vector2(0, dy), h))
                 {
                     player.Position = new Vector2(player.Position.X, obj.Position.Y - h) + obj.getMovement();
@@ -148,6 +146,15 @@ namespace CPQAlpha.Engine
             if (player.Dead == 0 && enemies.Exists(e => e.Bounds.Intersects(box)))
                 return Kill(player);
             return 1;
+        }
+
+        /// <summary>
+        /// How far down Player.gravite moves the player next frame; a grounded player (yVit 0)
+        /// is looked at one pixel down, to check that the ground is still there.
+        /// </summary>
+        private float NextFall(float yVit)
+        {
+            return yVit == 0 ? 1 : yVit + Gravity;
         }
 
         private int Kill(Player player)
