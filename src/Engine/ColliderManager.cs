@@ -122,8 +122,11 @@ namespace CPQAlpha.Engine
             {
                 // DynamicObject takes the player's vertical centre.
                 Vector2 centre = player.Position + new Vector2(0, h / 2);
-                float dy = NextFall(player.getYVit());
-                if (dy > 0 && centre.Y + h / 2 <= obj.Position.Y + 1 && obj.collideX(centre, w) && obj.collideY(centre + new Vector2(0, dy), h))
+                // Where the platform turns round, move steps the other way than the rider was
+                // carried, so a rider is looked for up to two steps above or below its top.
+                float reach = player.connectDynamic ? 2 * Math.Abs(obj.getMovement().Y) : 0;
+                float dy = NextFall(player.getYVit()) + reach;
+                if (dy > 0 && centre.Y + h / 2 <= obj.Position.Y + 1 + reach && obj.collideX(centre, w) && obj.collideY(centre + new Vector2(0, dy), h))
                 {
                     player.Position = new Vector2(player.Position.X, obj.Position.Y - h) + obj.getMovement();
                     player.setYVit(0);

@@ -157,6 +157,41 @@ namespace CPQAlpha.Tests
         }
 
         [Fact]
+        public void ARiderStaysOnAPlatformMovingUpAndDownThroughBothTurnsAndCanWalkOffItsSide()
+        {
+            // The platform goes from y 320 up to y 64 and back; a step is under 3.4 pixels.
+            string rows = "I000000K/IB00000K/I000000K/I000000K/I000000K/IA00000K/77777777";
+            List<DynamicObject> objs = new List<DynamicObject>();
+            Player player = fixture.NewPlayer(new Vector2(128, 192));
+            player.setYVit(0);
+            Level level = fixture.NewLevel(player, rows, null, objs);
+            level.GetTriggerables().ForEach(t => t.Trigger());
+            float highest = 320, lowest = 0;
+            for (int frame = 0; frame < 240; ++frame)
+            {
+                collider.calculateCollide(player, level);
+                collider.checkCollisionDynamic(player, objs);
+                player.Update(new GameTime());
+                objs[0].move();
+                Assert.Equal(0f, player.getYVit());
+                Assert.InRange(player.Position.Y + 128 - objs[0].Position.Y, -7, 7);
+                highest = Math.Min(highest, objs[0].Position.Y);
+                lowest = Math.Max(lowest, objs[0].Position.Y);
+            }
+            Assert.True(highest < 128 && lowest >= 320);
+
+            for (int frame = 0; frame < 60; ++frame)
+            {
+                player.setXVit(8);
+                collider.calculateCollide(player, level);
+                collider.checkCollisionDynamic(player, objs);
+                player.Update(new GameTime());
+                objs[0].move();
+            }
+            Assert.Equal(new Vector2(384, 256), player.Position);
+        }
+
+        [Fact]
         public void AnEnemyWalksBetweenItsMarkersAndKillsOnlyTheLiving()
         {
             List<Enemy> enemies = new List<Enemy>();
