@@ -33,6 +33,17 @@ namespace CPQAlpha.Tests
             return player;
         }
 
+        /// <summary>
+        /// One frame of play in the game's own order: collisions, the player, then the platforms.
+        /// </summary>
+        private void Frame(Player player, Level level, List<DynamicObject> objs)
+        {
+            collider.calculateCollide(player, level);
+            Assert.Equal(1, collider.checkCollisionDynamic(player, objs));
+            player.Update(new GameTime());
+            objs.ForEach(o => o.move());
+        }
+
         [Fact]
         public void BlockableTilesStopThePlayerOnEverySide()
         {
@@ -139,12 +150,7 @@ namespace CPQAlpha.Tests
             Level level = fixture.NewLevel(player, rows, null, objs);
             level.GetTriggerables().ForEach(t => t.Trigger());
             for (int frame = 0; frame < 30; ++frame)
-            {
-                collider.calculateCollide(player, level);
-                Assert.Equal(1, collider.checkCollisionDynamic(player, objs));
-                player.Update(new GameTime());
-                objs[0].move();
-            }
+                Frame(player, level, objs);
             Assert.Equal(objs[0].Position.Y - 128, player.Position.Y);
             Assert.Equal(128 + objs[0].Position.X - 64, player.Position.X, 3);
             Assert.True(objs[0].Position.X > 64);
@@ -169,10 +175,7 @@ namespace CPQAlpha.Tests
             float highest = 320, lowest = 0;
             for (int frame = 0; frame < 240; ++frame)
             {
-                collider.calculateCollide(player, level);
-                collider.checkCollisionDynamic(player, objs);
-                player.Update(new GameTime());
-                objs[0].move();
+                Frame(player, level, objs);
                 Assert.Equal(0f, player.getYVit());
                 Assert.InRange(player.Position.Y + 128 - objs[0].Position.Y, -7, 7);
                 highest = Math.Min(highest, objs[0].Position.Y);
@@ -183,10 +186,7 @@ namespace CPQAlpha.Tests
             for (int frame = 0; frame < 60; ++frame)
             {
                 player.setXVit(8);
-                collider.calculateCollide(player, level);
-                collider.checkCollisionDynamic(player, objs);
-                player.Update(new GameTime());
-                objs[0].move();
+                Frame(player, level, objs);
             }
             Assert.Equal(new Vector2(384, 256), player.Position);
         }
