@@ -48,21 +48,21 @@ namespace CPQAlpha.Engine
                 {
                     // Step length comes from speed 4 and the start-to-end slope. For a flat path
                     // the slope is 0, so X moves 4 per call.
-                    pos.X += speed * ((float)Math.Cos(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    pos.X += speed * ((float)Math.Cos(Math.Atan((end.Y - start.Y) / (end.X - start.X))));
                 }
                 else if (end.X < start.X)
                 {
-                    pos.X += -speed * ((float)Math.Cos(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    pos.X += -speed * ((float)Math.Cos(Math.Atan((end.Y - start.Y) / (end.X - start.X))));
                 }
                 if (end.Y > start.Y)
                 {
-                    // Y uses the sine of the same slope value. With a flat path it is 0, so Y does
-                    // not change.
-                    pos.Y += speed * ((float)Math.Sin(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    // Y uses the sine of the same angle, its sign taken from the branch as for X.
+                    // With a flat path it is 0, so Y does not change.
+                    pos.Y += speed * ((float)Math.Abs(Math.Sin(Math.Atan((end.Y - start.Y) / (end.X - start.X)))));
                 }
                 else if (end.Y < start.Y)
                 {
-                    pos.Y += speed * ((float)Math.Sin(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    pos.Y += -speed * ((float)Math.Abs(Math.Sin(Math.Atan((end.Y - start.Y) / (end.X - start.X)))));
                 }
             }
         }
@@ -73,7 +73,7 @@ namespace CPQAlpha.Engine
         /// </summary>
         public bool collide(Vector2 player, int width, int height)
         {
-            if (pos.X + 64f < player.X + width &&
+            if (pos.X < player.X + width &&
                 pos.Y < player.Y + height / 2 &&
                 pos.X + w > player.X &&
                 pos.Y + h > player.Y - height / 2)
@@ -110,19 +110,19 @@ namespace CPQAlpha.Engine
             { 
                 if (end.X > start.X)
                 {
-                    vector.X = speed * ((float)Math.Cos(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    vector.X = speed * ((float)Math.Cos(Math.Atan((end.Y - start.Y) / (end.X - start.X))));
                 }
                 else if (end.X < start.X)
                 {
-                    vector.X =  -speed * ((float)Math.Cos(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    vector.X =  -speed * ((float)Math.Cos(Math.Atan((end.Y - start.Y) / (end.X - start.X))));
                 }
                 if (end.Y > start.Y)
                 {
-                    vector.Y = speed * ((float)Math.Sin(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    vector.Y = speed * ((float)Math.Abs(Math.Sin(Math.Atan((end.Y - start.Y) / (end.X - start.X)))));
                 }
                 else if (end.Y < start.Y)
                 {
-                    vector.Y = speed * ((float)Math.Sin(Math.Tanh((end.Y - start.Y) / (end.X - start.X))));
+                    vector.Y = -speed * ((float)Math.Abs(Math.Sin(Math.Atan((end.Y - start.Y) / (end.X - start.X)))));
                 }
             }
             return vector;

@@ -414,11 +414,11 @@ namespace CPQAlpha.Engine
             if (keyState.IsKeyDown(Keys.Escape))
                 GameStateManager.Get().Game.Exit();
 
-            // A jump needs Space to be released first, so holding it does not jump again. Only the
-            // keyboard key re-arms this flag.
+            // A jump needs Space and the gamepad's A to be released first, so holding either does
+            // not jump again.
             if (!jumpButtonRelease)
             {
-                if (keyState.IsKeyUp(Keys.Space))
+                if (keyState.IsKeyUp(Keys.Space) && gamePadState.IsButtonUp(Buttons.A))
                 {
                     jumpButtonRelease = true;
                 }
@@ -430,8 +430,7 @@ namespace CPQAlpha.Engine
             {
                 isWalking = false;
 
-                // Input is read only when a gamepad is connected or no joystick state is returned.
-                if (gamePadState.IsConnected || joystickState == null)
+                // The keyboard and the gamepad are read whether or not a joystick is attached.
                 {
                     if (keyState.IsKeyDown(Keys.Space) || gamePadState.IsButtonDown(Buttons.A))
                     {

@@ -62,9 +62,10 @@ namespace CPQAlpha.Graphics
                             cycle = -1;
                         else if (currentFrame == 0)
                         {
-                            cycle = 1;
-                            if (loop > 0)
+                            // Back at the first frame after a pass: only then does a loop end.
+                            if (loop > 0 && cycle == -1)
                                 loop--;
+                            cycle = 1;
                         }
                     }
                     else

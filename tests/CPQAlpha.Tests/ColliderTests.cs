@@ -165,7 +165,8 @@ namespace CPQAlpha.Tests
         [Fact]
         public void ARiderStaysOnAPlatformMovingUpAndDownThroughBothTurnsAndCanWalkOffItsSide()
         {
-            // The platform goes from y 320 up to y 64 and back; a step is under 3.4 pixels.
+            // The platform goes from y 320 up to y 64 and back, 4 pixels a step; a rider is at most
+            // two steps off its top, on the frame where it turns.
             string rows = "I000000K/IB00000K/I000000K/I000000K/I000000K/IA00000K/77777777";
             List<DynamicObject> objs = new List<DynamicObject>();
             Player player = fixture.NewPlayer(new Vector2(128, 192));
@@ -177,7 +178,7 @@ namespace CPQAlpha.Tests
             {
                 Frame(player, level, objs);
                 Assert.Equal(0f, player.getYVit());
-                Assert.InRange(player.Position.Y + 128 - objs[0].Position.Y, -7, 7);
+                Assert.InRange(player.Position.Y + 128 - objs[0].Position.Y, -8, 8);
                 highest = Math.Min(highest, objs[0].Position.Y);
                 lowest = Math.Max(lowest, objs[0].Position.Y);
             }
@@ -189,6 +190,25 @@ namespace CPQAlpha.Tests
                 Frame(player, level, objs);
             }
             Assert.Equal(new Vector2(384, 256), player.Position);
+        }
+
+        [Fact]
+        public void APlatformOnASlantedPathGoesStraightToItsEndAndGivesItsRiderTheSameStep()
+        {
+            // The end B is three tiles left of and above the start A, at 45 degrees.
+            List<DynamicObject> objs = new List<DynamicObject>();
+            Level level = fixture.NewLevel(fixture.NewPlayer(new Vector2(64, 64)), "I00000K/IB0000K/I00000K/I00000K/I000A0K/7777777", null, objs);
+            level.GetTriggerables().ForEach(t => t.Trigger());
+            for (int step = 0; step < 46; ++step)
+            {
+                Vector2 before = objs[0].Position, movement = objs[0].getMovement();
+                objs[0].move();
+                Assert.Equal(before.X + movement.X, objs[0].Position.X, 3);
+                Assert.Equal(before.Y + movement.Y, objs[0].Position.Y, 3);
+                Assert.Equal(objs[0].Position.X, objs[0].Position.Y, 3);
+            }
+            Assert.Equal(1, (int)objs[0].Position.X / 64);
+            Assert.Equal(1, (int)objs[0].Position.Y / 64);
         }
 
         [Fact]

@@ -1,4 +1,6 @@
+using System;
 using CPQAlpha.Engine;
+using CPQAlpha.Graphics;
 using CPQAlpha.State;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -144,6 +146,19 @@ namespace CPQAlpha.Tests
 
             Frames(100, Keys.Right);
             Assert.Equal(1, player.Dead);
+        }
+
+        [Fact]
+        public void ACyclingSpriteOfOneLoopFinishesOnlyAfterAWholePass()
+        {
+            // Three frames: 0, 1, 2, 1 and back to 0 is one pass.
+            Sprite sprite = new Sprite(1, 3, 64, 64, false, true, 1);
+            for (int update = 1; update <= 5; ++update)
+            {
+                Assert.False(sprite.animationFinished());
+                sprite.Update(new GameTime(TimeSpan.FromMilliseconds(100 * update), TimeSpan.Zero));
+            }
+            Assert.True(sprite.animationFinished());
         }
     }
 }
