@@ -66,7 +66,7 @@ namespace CPQAlpha
         public Rectangle GetTileBounds(int x, int y)
         {
             // Tiles are 64 pixels square, so tile 3,2 covers pixels 192,128 to 256,192.
-            return new Rectangle(x * 64, y * 64, 64, 64);
+            return new Rectangle(x * Tile.Width, y * Tile.Height, Tile.Width, Tile.Height);
         }
 
         public void Reset(Stream fileStream)
@@ -149,11 +149,11 @@ namespace CPQAlpha
                     Animation leverAnimation;
                     if (m_player.Dead == 0)
                     {
-                        leverAnimation = new Animation(x * 64, y * 64, "Mechanics/Mecanism_Animation_Lever_Left", 1, 4, 64, 64, false, false, 0, 100);
+                        leverAnimation = new Animation(x * Tile.Width, y * Tile.Height, "Mechanics/Mecanism_Animation_Lever_Left", 1, 4, 64, 64, false, false, 0, 100);
                     }
                     else
                     {
-                        leverAnimation = new Animation(x * 64, y * 64, "Mechanics/Mecanism_Animation_Lever_Left_B", 1, 4, 64, 64, false, false, 0, 100);
+                        leverAnimation = new Animation(x * Tile.Width, y * Tile.Height, "Mechanics/Mecanism_Animation_Lever_Left_B", 1, 4, 64, 64, false, false, 0, 100);
                     }
                     leverAnimation.LoadContent(Content);
                     if (m_player.Dead == 0)
@@ -167,7 +167,7 @@ namespace CPQAlpha
                 // Door tiles are added to the triggerable list and the same instance is placed in
                 // the grid, so triggering from the list changes the tile the grid draws.
                 case '4': //tile triggerable goal left
-                    Animation DoorAnimation = new Animation(x * 64, y * 64, "Mechanics/Door_Left", 1, 1, 128, 192, false, false, -1, 100);
+                    Animation DoorAnimation = new Animation(x * Tile.Width, y * Tile.Height, "Mechanics/Door_Left", 1, 1, 128, 192, false, false, -1, 100);
                     DoorAnimation.LoadContent(Content);
                     if (m_player.Dead == 0)
                     {
@@ -210,11 +210,11 @@ namespace CPQAlpha
                     Animation SpikeFloorAnimation;
                     if (m_player.Dead == 0)
                     {
-                        SpikeFloorAnimation = new Animation(x * 64, (int)(y * 64f), "Mechanics/Scie_Anim_Up_Down", 1, 9, 64, 128, false, true, -1, 100);
+                        SpikeFloorAnimation = new Animation(x * Tile.Width, y * Tile.Height, "Mechanics/Scie_Anim_Up_Down", 1, 9, 64, 128, false, true, -1, 100);
                     }
                     else
                     {
-                        SpikeFloorAnimation = new Animation(x * 64, (int)(y * 64f), "Mechanics/Scie_Anim_Up_Down_B", 1, 9, 64, 128, false, true, -1, 100);
+                        SpikeFloorAnimation = new Animation(x * Tile.Width, y * Tile.Height, "Mechanics/Scie_Anim_Up_Down_B", 1, 9, 64, 128, false, true, -1, 100);
                     }
                     SpikeFloorAnimation.LoadContent(Content);
                     if (m_player.Dead == 0)
@@ -370,11 +370,11 @@ namespace CPQAlpha
                         }
                         if (m_player.Dead == 0)
                         {
-                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * 64, y * 64), triggerableTile[triggerableTile.Count - 1]));
+                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * Tile.Width, y * Tile.Height), triggerableTile[triggerableTile.Count - 1]));
                         }
                         else
                         {
-                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1_B"), new Vector2(x * 64, y * 64), triggerableTile[triggerableTile.Count - 1]));
+                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1_B"), new Vector2(x * Tile.Width, y * Tile.Height), triggerableTile[triggerableTile.Count - 1]));
                         }
                         return triggerableTile[triggerableTile.Count - 1];
                     }
@@ -382,7 +382,7 @@ namespace CPQAlpha
                     {
                         // The object already exists, so this marker moves its start and current
                         // position here.
-                        objs[0].setStart(new Vector2(x * 64, y * 64));
+                        objs[0].setStart(new Vector2(x * Tile.Width, y * Tile.Height));
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
 
@@ -399,27 +399,27 @@ namespace CPQAlpha
                         }
                         if (m_player.Dead == 0)
                         {
-                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * 64, y * 64), triggerableTile[triggerableTile.Count - 1]));
+                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * Tile.Width, y * Tile.Height), triggerableTile[triggerableTile.Count - 1]));
                         }
                         else
                         {
-                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1_B"), new Vector2(x * 64, y * 64), triggerableTile[triggerableTile.Count - 1]));
+                            objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1_B"), new Vector2(x * Tile.Width, y * Tile.Height), triggerableTile[triggerableTile.Count - 1]));
                         }
                         // When the end marker is read first, the object is created at the end
                         // position and its end is set to the same spot; a later start marker moves
                         // it.
-                        objs[0].setEnd(new Vector2(x * 64, y * 64));
+                        objs[0].setEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         return triggerableTile[triggerableTile.Count - 1];
                     }
                     else
                     {
                         if (m_player.Dead == 0)
                         {
-                            objs[0].setEnd(new Vector2(x * 64, y * 64));
+                            objs[0].setEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         }
                         else
                         {
-                            objs[0].setEnd(new Vector2(x * 64, y * 64));
+                            objs[0].setEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         }
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
@@ -433,20 +433,20 @@ namespace CPQAlpha
                             m_enemies.Add(
                             new Enemy(
                                 Content.Load<Texture2D>("Tiles/RedSquare"),
-                                new Vector2(x * 64, y * 64)));
+                                new Vector2(x * Tile.Width, y * Tile.Height)));
                         }
                         else
                         {
                             m_enemies.Add(
                             new Enemy(
                                 Content.Load<Texture2D>("Tiles/RedSquare"),
-                                new Vector2(x * 64, y * 64)));
+                                new Vector2(x * Tile.Width, y * Tile.Height)));
                         }
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
                     else
                     {
-                        m_enemies[0].SetStart(new Vector2(x * 64, y * 64));
+                        m_enemies[0].SetStart(new Vector2(x * Tile.Width, y * Tile.Height));
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
 
@@ -458,27 +458,27 @@ namespace CPQAlpha
                             m_enemies.Add(
                             new Enemy(
                                 Content.Load<Texture2D>("Tiles/RedSquare"),
-                                new Vector2(x * 64, y * 64)));
+                                new Vector2(x * Tile.Width, y * Tile.Height)));
                         }
                         else
                         {
                             m_enemies.Add(
                             new Enemy(
                                 Content.Load<Texture2D>("Tiles/RedSquare"),
-                                new Vector2(x * 64, y * 64)));
+                                new Vector2(x * Tile.Width, y * Tile.Height)));
                         }
-                        m_enemies[0].SetEnd(new Vector2(x * 64, y * 64));
+                        m_enemies[0].SetEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
                     else
                     {
                         if (m_player.Dead == 0)
                         {
-                            m_enemies[0].SetEnd(new Vector2(x * 64, y * 64));
+                            m_enemies[0].SetEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         }
                         else
                         {
-                            m_enemies[0].SetEnd(new Vector2(x * 64, y * 64));
+                            m_enemies[0].SetEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         }
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
@@ -493,12 +493,12 @@ namespace CPQAlpha
                         {
                             triggerableTile.Add(new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, false, null, false, -1));
                         }
-                        objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * 64, y * 64), triggerableTile[triggerableTile.Count - 1]));
+                        objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * Tile.Width, y * Tile.Height), triggerableTile[triggerableTile.Count - 1]));
                         return triggerableTile[triggerableTile.Count - 1];
                     }
                     else
                     {
-                        objs[0].setStart(new Vector2(x * 64, y * 64));
+                        objs[0].setStart(new Vector2(x * Tile.Width, y * Tile.Height));
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
                 case 'P'://platform end
@@ -512,19 +512,19 @@ namespace CPQAlpha
                         {
                             triggerableTile.Add(new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, false, null, false, -1));
                         }
-                        objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * 64, y * 64), triggerableTile[triggerableTile.Count - 1]));
-                        objs[0].setEnd(new Vector2(x * 64, y * 64));
+                        objs.Add(new DynamicObject(Content.Load<Texture2D>("Platforms/Platform_5x1"), new Vector2(x * Tile.Width, y * Tile.Height), triggerableTile[triggerableTile.Count - 1]));
+                        objs[0].setEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         return triggerableTile[triggerableTile.Count - 1];
                     }
                     else
                     {
                         if (m_player.Dead == 0)
                         {
-                            objs[0].setEnd(new Vector2(x * 64, y * 64));
+                            objs[0].setEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         }
                         else
                         {
-                            objs[0].setEnd(new Vector2(x * 64, y * 64));
+                            objs[0].setEnd(new Vector2(x * Tile.Width, y * Tile.Height));
                         }
                         return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
                     }
@@ -580,7 +580,7 @@ namespace CPQAlpha
             // This will be overriden during gameplay.
             if (isBegin)
             {
-                m_player.Position = new Vector2(64 * x, 64 * y);
+                m_player.Position = new Vector2(Tile.Width * x, Tile.Height * y);
             }
             return new Tile(Content.Load<Texture2D>("Tiles/Blank"), TileType.Passable, true, null, false, -1);
         }

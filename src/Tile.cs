@@ -66,7 +66,7 @@ namespace CPQAlpha
 		{
 			// Grid to pixel position; only the static texture uses pos, the animation draws at its
 			// own position.
-			pos *= 64;
+			pos *= new Vector2(Width, Height);
 			if (Anim != null && play)
 			{
 				Anim.Draw(batch);

@@ -39,7 +39,7 @@ namespace CPQAlpha.Engine
             {
                 // Arrival is checked by 64-pixel tile, not exact position, so the swap happens on
                 // entering the end's tile.
-                if((int)pos.X / 64 == (int) end.X / 64 && (int) pos.Y / 64 == (int) end.Y / 64)
+                if((int)pos.X / Tile.Width == (int) end.X / Tile.Width && (int) pos.Y / Tile.Height == (int) end.Y / Tile.Height)
                 {
                     end = start;
                     start = pos;
