@@ -31,7 +31,7 @@ namespace CPQAlpha.Engine
         private Sprite Alive_Walk_Right;
         private Sprite Alive_Walk_Left;
         private Sprite Alive_Jump_Right;
-        private Sprite Alive_Jump_left;
+        private Sprite Alive_Jump_Left;
         private Sprite Alive_Fall_Right;
         private Sprite Alive_Fall_Left;
         private Sprite Alive_Death_Right;
@@ -82,7 +82,7 @@ namespace CPQAlpha.Engine
             Alive_Walk_Right = new Sprite(1, 6, 64, 128, false, true, -1, 51);
             Alive_Walk_Left = new Sprite(1, 6, 64, 128, false, true, -1, 51);
             Alive_Jump_Right = new Sprite(1, 1, 64, 128, true);
-            Alive_Jump_left = new Sprite(1, 1, 64, 128, true);
+            Alive_Jump_Left = new Sprite(1, 1, 64, 128, true);
             Alive_Fall_Right = new Sprite(1, 1, 64, 128, true);
             Alive_Fall_Left = new Sprite(1, 1, 64, 128, true);
 
@@ -104,7 +104,7 @@ namespace CPQAlpha.Engine
             sprites.Add((int) AnimStateEnum.ALIVE_WALK_RIGHT, Alive_Walk_Right);
             sprites.Add((int) AnimStateEnum.ALIVE_WALK_LEFT, Alive_Walk_Left);
             sprites.Add((int) AnimStateEnum.ALIVE_JUMP_RIGHT, Alive_Jump_Right);
-            sprites.Add((int) AnimStateEnum.ALIVE_JUMP_LEFT, Alive_Jump_left);
+            sprites.Add((int) AnimStateEnum.ALIVE_JUMP_LEFT, Alive_Jump_Left);
             sprites.Add((int) AnimStateEnum.ALIVE_FALL_RIGHT, Alive_Fall_Right);
             sprites.Add((int) AnimStateEnum.ALIVE_FALL_LEFT, Alive_Fall_Left);
             sprites.Add((int) AnimStateEnum.ALIVE_DEATH_RIGHT, Alive_Death_Right);
@@ -165,15 +165,15 @@ namespace CPQAlpha.Engine
             if (dead == 1 && !deadAnimDone)
             {
                 deadAnim = true;
-                Sprite ZePlayer;
+                Sprite deathSprite;
                 if (isLeft)
                 {
-                    ZePlayer = Alive_Death_Left;
+                    deathSprite = Alive_Death_Left;
                     currentAnimState = AnimStateEnum.ALIVE_DEATH_LEFT;
                 }
                 else
                 {
-                    ZePlayer = Alive_Death_Right;
+                    deathSprite = Alive_Death_Right;
                     currentAnimState = AnimStateEnum.ALIVE_DEATH_RIGHT;
                 }
 
@@ -182,7 +182,7 @@ namespace CPQAlpha.Engine
                 isWalking = false;
 
 
-                if (ZePlayer.CurrentFrame == 21)
+                if (deathSprite.CurrentFrame == 21)
                 {
                     deadAnim = false;
                     deadAnimDone = true;
@@ -254,9 +254,9 @@ namespace CPQAlpha.Engine
                 }
                 else
                 {
-                    // 37 is the numeric value of Keys.Left, which keyInputs stores in
-                    // currentKeyPress; when idle the player faces the last direction pressed.
-                    if (lastCurrentKeyPress == 37)
+                    // keyInputs stores the arrow last pressed in currentKeyPress; when idle the
+                    // player faces that direction.
+                    if (lastCurrentKeyPress == (int)Keys.Left)
                     {
                         if (dead == 1)
                         {
@@ -331,7 +331,7 @@ namespace CPQAlpha.Engine
                     {
                         previousAnimState = AnimStateEnum.ALIVE_JUMP_LEFT;
                         spriteSheet.CurrentSprite = 3;
-                        currentSprite = Alive_Jump_left;
+                        currentSprite = Alive_Jump_Left;
                     }
                     break;
                 case AnimStateEnum.ALIVE_FALL_RIGHT:
@@ -339,9 +339,9 @@ namespace CPQAlpha.Engine
                     {
                         previousAnimState = AnimStateEnum.ALIVE_FALL_RIGHT;
                         spriteSheet.CurrentSprite = 4;
-                        // ALIVE_FALL_RIGHT stores Alive_Jump_left as currentSprite. Every sprite
+                        // ALIVE_FALL_RIGHT stores Alive_Jump_Left as currentSprite. Every sprite
                         // is 64x128, so getWidth and getHeight are unaffected.
-                        currentSprite = Alive_Jump_left;
+                        currentSprite = Alive_Jump_Left;
                     }
                     break;
                 case AnimStateEnum.ALIVE_FALL_LEFT:
