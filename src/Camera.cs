@@ -52,13 +52,15 @@ namespace CPQAlpha
             // The player's X is scaled by viewport width over 1884, so on a 1884-wide viewport the
             // camera starts at the player's X; on 942 it starts at half of it. Y always starts at
             // the vertical centre.
-            this.Position = new Vector2(player.Position.X * ((float)viewport.Width / 1884f), viewport.Height / 2);
+            this.Position = new Vector2(player.Position.X * (viewport.Width / 1884f), viewport.Height / 2);
             this.Viewport = viewport;
             // Origin is the viewport centre in pixels; integer division drops the half pixel on
             // odd sizes.
             this.Origin = new Vector2(viewport.Width / 2, viewport.Height / 2);
             this.m_player = player;
         }
+
+        private Matrix m_transform;
 
         /// <summary>
         /// The transform matrix for the current viewport. Then the camera can center the current map on the player with the right function for the middle of the map
@@ -68,7 +70,6 @@ namespace CPQAlpha
         /// </remarks>
         /// <param name="graphics">The graphic device for the game</param>
         /// <returns>the transform matrix updated</returns>
-        private Matrix m_transform;
         public Matrix GetTransform(GraphicsDevice graphics)
         {
             // Order matters: move the world so Position sits at the origin, rotate and zoom about

@@ -6,7 +6,7 @@ namespace CPQAlpha.Engine
     public class DynamicObject
     {
 
-        protected Microsoft.Xna.Framework.Graphics.Texture2D texture;
+        protected Texture2D texture;
         public Texture2D Texture { get; set; }
         private Vector2 start;
         private Vector2 end;
