@@ -52,18 +52,16 @@ namespace CPQAlpha.State
         protected override void InitButtons()
         {
 
-            string[] value = { "Play", "Credits", "Quit" };
-
-            List<string> value1 = new List<string>(value);
+            string[] labels = { "Play", "Credits", "Quit" };
 
             menuButtons.Clear();
 
-            for (int i = 0; i < value1.Count; ++i)
+            for (int i = 0; i < labels.Length; ++i)
             {
                 menuButtons.Add(new MenuButtons(content, spriteBatch));
                 // Buttons are stacked 30 pixels apart from y = 790; images["selector"] must
                 // already be loaded, so LoadContent has to run first.
-                menuButtons[i].Init(value1[i], FontManager.get(EFont.MENU), null, images["selector"], new Vector2(1320, 790 + i * 30));
+                menuButtons[i].Init(labels[i], FontManager.get(EFont.MENU), null, images["selector"], new Vector2(1320, 790 + i * 30));
             }
 
             base.InitButtons();
