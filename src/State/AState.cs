@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System.Collections.Generic;
+using CPQAlpha.Options;
 
 namespace CPQAlpha.State
 {
@@ -75,7 +76,7 @@ namespace CPQAlpha.State
         public virtual void OnDraw(GameTime gameTime)
         {
             if (images.ContainsKey("background"))
-                spriteBatch.Draw(images["background"], new Rectangle(0, 0, 1920, 1080), Color.White);
+                spriteBatch.Draw(images["background"], new Rectangle(0, 0, Resolution.VirtualWidth, Resolution.VirtualHeight), Color.White);
         }
 
         public virtual void OnProcessMouseInputs()

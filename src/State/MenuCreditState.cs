@@ -4,6 +4,7 @@ using CPQAlpha.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using CPQAlpha.Sound;
+using CPQAlpha.Options;
 
 namespace CPQAlpha.State
 {
@@ -136,7 +137,7 @@ namespace CPQAlpha.State
                 // Each line is measured with the font it is drawn in, headings with the title font.
                 size = FontManager.MeasureString(title[i] ? EFont.CREDIT_TITLE : EFont.CREDIT_NAME, value);
                 // Centres on x = 960, half of a 1920-wide layout; a 300-pixel line starts at 810.
-                pos.X = 960 - size.X / 2;
+                pos.X = Resolution.VirtualWidth / 2 - size.X / 2;
 
                 if (title[i])
                 {
@@ -160,7 +161,7 @@ namespace CPQAlpha.State
             size = FontManager.MeasureString(EFont.INSTRUCTION, instruction);
             // Centred horizontally and vertically around y = 1047; a 40-pixel-high line starts at
             // 1027.
-            pos = new Vector2(1920 / 2 - size.X / 2, 1047 - size.Y / 2);
+            pos = new Vector2(Resolution.VirtualWidth / 2 - size.X / 2, 1047 - size.Y / 2);
             FontManager.DrawString(spriteBatch, EFont.INSTRUCTION, instruction, pos, Color.White);
 
         }
